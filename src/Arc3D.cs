@@ -421,9 +421,9 @@ namespace DraleDex.Well.Path
             var pic = new PathIntervalCollection();
 
             var it = new PathInterval();
-            // Zenith rising from start to finish counts as a pull interval; otherwise it counts as
-            // a drop.
-            it.Kind = this.Start._zenith < this.Finish._zenith ? PathIntervalKind.Pull : PathIntervalKind.Drop;
+            // Zenith rising from start to finish counts as a raise interval; otherwise it counts as
+            // a fall.
+            it.Kind = this.Start._zenith < this.Finish._zenith ? PathIntervalKind.Raise : PathIntervalKind.Fall;
 
             double azimuthRate, zenithRate;
 

@@ -430,8 +430,9 @@ namespace DraleDex.Well.Path
 			double dy = p.Y - Y;
 			double dz = p.Z - Z;
 
-			// With all radii zero the ellipsoid collapses to its centre.
-			if( _ex == 0.0 && _ey == 0.0 && _ez == 0.0 )
+			// With all radii zero the ellipsoid collapses to its centre; a point at the centre is
+			// its own nearest point, also when a radius is zero.
+			if( ( _ex == 0.0 && _ey == 0.0 && _ez == 0.0 ) || ( dx == 0.0 && dy == 0.0 && dz == 0.0 ) )
 			{
 				if( closest != null ) closest.Set( X, Y, Z );
 				return dx * dx + dy * dy + dz * dz;

@@ -6,11 +6,8 @@ using System.Security.Permissions;
 using System.Xml.Serialization;
 using BLToolkit.EditableObjects;
 using DraleDex.Basis;
-using DraleDex.Basis.Interfaces;
 using DraleDex.LocalizableAttributes;
 using DraleDex.Vectors;
-using DraleDex.Wells;
-using DraleDex.Well.Path.Surveys;
 
 namespace DraleDex.Well.Path
 {

@@ -554,9 +554,9 @@ namespace DraleDex.Well.Path.Approach
 
         public void Calc(WellPath p1, WellPath p2,ApproachOptions options)
         {
-            if (_first == null)
+            if (p1 == null)
                 throw new ArgumentNullException("p1");
-            if (_second == null)
+            if (p2 == null)
                 throw new ArgumentNullException("p2");
             if(options==null)
                 throw new ArgumentNullException("options");

@@ -53,8 +53,10 @@ namespace DraleDex.Well.Path.Approach
                     api.Second = _paths[j];
                     api.Options = options;
                     
-                    // A reused object may still carry the cancellation flag from an earlier run.
+                    // A reused object may still carry the cancellation and done flags from an
+                    // earlier run.
                     api._canceled = false;
+                    api._done = false;
                     // The counter is raised before queueing, so a worker's decrement can never
                     // come before its increment.
                     Interlocked.Increment(ref _calculationsRemains);
@@ -116,6 +118,7 @@ namespace DraleDex.Well.Path.Approach
                 api.Options = options;
 
                 api._canceled = false;
+                api._done = false;
                 Interlocked.Increment(ref _calculationsRemains);
                 _calculationsCount++;
                 ThreadPool.QueueUserWorkItem(ThreadProc, api);

@@ -4,9 +4,7 @@ using System.Runtime.InteropServices;
 using System.Security.Permissions;
 using DraleDex.Vectors;
 using System.ComponentModel;
-using DraleDex.Basis.Collections;
 using DraleDex.Basis;
-using DraleDex.Basis.Interfaces;
 
 using System.Reflection;
 using DraleDex.LocalizableAttributes;
