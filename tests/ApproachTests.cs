@@ -115,7 +115,7 @@ public class ApproachTests
 			options.Save(file);
 			var loaded = new ApproachOptions();
 			loaded.Load(file);
-			foreach (var property in typeof(ApproachOptions).GetProperties().Where(p => p.CanWrite && p.PropertyType != typeof(DraleDex.Basis.FDObject)))
+			foreach (var property in typeof(ApproachOptions).GetProperties().Where(p => p.DeclaringType == typeof(ApproachOptions)))
 				Assert.Equal(property.GetValue(options), property.GetValue(loaded));
 		}
 		finally

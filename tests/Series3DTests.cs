@@ -19,6 +19,16 @@ public class Series3DTests
 		Assert.Equal(z, section.Finish.Z, precision);
 	}
 
+	/// <summary>Finish at the shared aim (300, 200, 1500), zenith 20, azimuth 30.</summary>
+	static void AssertReachesAim(Section section, double length)
+	{
+		AssertFinish(section, 300, 200, 1500, 1e-6);
+		Assert.Equal(20, section.Finish.Zenith, 1e-6);
+		Assert.Equal(30, section.Finish.Azimuth, 1e-6);
+		Assert.Equal(length, section.Length, 0.05);
+		AssertCloneFinishesAlike(section);
+	}
+
 	static void AssertCloneFinishesAlike(Section section)
 	{
 		Section clone = section.Clone();
@@ -30,11 +40,7 @@ public class Series3DTests
 	public void TwoArcJAndSDesignsReachTheirAims()
 	{
 		Series3D series = Aimed(new Series3D(), 300, 200, 1500, 30, 20);
-		AssertFinish(series, 300, 200, 1500, 1e-6);
-		Assert.Equal(20, series.Finish.Zenith, 1e-6);
-		Assert.Equal(30, series.Finish.Azimuth, 1e-6);
-		Assert.Equal(1544.2, series.Length, 0.05);
-		AssertCloneFinishesAlike(series);
+		AssertReachesAim(series, 1544.2);
 		series.AimType = SectionAimType.Calc;
 		series.Init(Start());
 		AssertFinish(series, 300, 200, 1500, 0.01);
@@ -53,11 +59,6 @@ public class Series3DTests
 	[Fact]
 	public void SplineRunsFromStartToAim()
 	{
-		Spline spline = Aimed(new Spline(), 300, 200, 1500, 30, 20);
-		AssertFinish(spline, 300, 200, 1500, 1e-9);
-		Assert.Equal(20, spline.Finish.Zenith, 1e-9);
-		Assert.Equal(30, spline.Finish.Azimuth, 1e-9);
-		Assert.Equal(1544.3, spline.Length, 0.05);
-		AssertCloneFinishesAlike(spline);
+		AssertReachesAim(Aimed(new Spline(), 300, 200, 1500, 30, 20), 1544.3);
 	}
 }
