@@ -42,12 +42,13 @@ public class ApproachTests
 	}
 
 	[Fact]
-	public void BoresWithACommonTopMeetAtDistanceZero()
+	public async Task BoresWithACommonTopMeetAtDistanceZero()
 	{
 		WellPath parent = Build(0, 0, new Line(300), new Line(500));
 		WellPath sidetrack = Build(0, 0, new Line(300), new Arc3D { Rate = 0.15, Length = 400 });
 		var approach = new Approach();
-		Assert.True(Task.Run(() => approach.Calc(parent, sidetrack, new ApproachOptions { UseEllipsoid = true })).Wait(TimeSpan.FromSeconds(60)));
+		Task run = Task.Run(() => approach.Calc(parent, sidetrack, new ApproachOptions { UseEllipsoid = true }));
+		Assert.Same(run, await Task.WhenAny(run, Task.Delay(TimeSpan.FromSeconds(60))));
 		Assert.True(approach.Done);
 		Assert.Equal(0, approach.MinDistance.Dist);
 	}
