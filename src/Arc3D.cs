@@ -403,7 +403,7 @@ namespace DraleDex.Well.Path
                     if (zenith2 < PolyLine.MinZenith || pi.Zenith < PolyLine.MinZenith)
                         pi.AzimuthRate = 0;
                     else
-                        pi.AzimuthRate = (pi.Azimuth - azimuth2)/t2;
+                        pi.AzimuthRate = MathEx.AngleSubInDegree(pi.Azimuth, azimuth2)/t2;
                     pi.ZenithRate = (pi.Zenith - zenith2)/t2;
                 }
             }

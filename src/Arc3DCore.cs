@@ -251,8 +251,10 @@ namespace DraleDex.Well.Path
             _start.Assign(p0);
             _angleU = angleU;
             _angleV = angleV;
-            // A zero bending angle gives radius 0, which IsLine treats as a line.
+            // A zero bending angle gives radius 0, which IsLine treats as a line of the given
+            // length.
             _radius = (angleU != 0 ? length / angleU : 0);
+            _length = length;
             _matrix.Assign(matrix);
             _matrix.Revert();
         }
@@ -347,9 +349,9 @@ namespace DraleDex.Well.Path
                 }
                 else
                 {
-                    // When both are zero, the bending angle comes from the vertical rise alone;
-                    // the argument must stay within [-1, 1].
-                    b5 = Math.Asin(matrix.A2.Z * dz / r);
+                    // When both are zero, the bending angle comes from the vertical rise alone; the
+                    // argument is clamped to [-1, 1], as in Angle.
+                    b5 = Math.Asin(Math.Max(-1, Math.Min(1, matrix.A2.Z * dz / r)));
                     _angleU = MathEx.AngleNormInRadian(b5);
                     return;
                 }

@@ -106,23 +106,24 @@ namespace DraleDex.Well.Path
 		}
 
 		/// <summary>
-		/// Order matters: the bounds are widened first, so Length below already spans both
-		/// intervals.
+		/// Order matters: the length share is taken before the bounds are widened, while Length
+		/// still spans this interval alone.
 		/// </summary>
 		public void Combine( PathInterval interval )
 		{
+			// Example: if Length is 30 and the other interval's Length is 10, leftLength is 0.75.
+			// Own rates are then scaled by 0.75 and the other's rates are added with weight 0.25.
+			double leftLength = Length / ( Length + interval.Length );
 			CorrectMinValue( interval._minValue );
 			CorrectMaxValue( interval._maxValue );
 
-			// Example: if Length is 30 and the other interval's Length is 10, leftLength is 0.75.
-			// Own rates are then scaled by 0.25 and the other's rates are added with weight 0.25.
-			double leftLength = Length / ( Length + interval.Length );
-			AddAvgValue( _avgValue, -leftLength );
+			AddAvgValue( _avgValue, leftLength - 1.0 );
 			AddAvgValue( interval._avgValue, 1.0 - leftLength );
 
-			// A weight of 1 leaves the blended rates undivided and recomputes the midpoints. The
-			// average depth becomes min depth + 0.5.
+			// A weight of 1 leaves the blended rates undivided and recomputes the midpoints; the
+			// average depth is then set to the middle of the combined span.
 			FinalizeValue( 1.0 );
+			_avgValue.Depth = _minValue.Depth + ( Length * 0.5 );
 		}
 
 		public PointInfo MinValue { get { return _minValue; } }

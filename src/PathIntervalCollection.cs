@@ -28,8 +28,8 @@ namespace DraleDex.Well.Path
 			PathInterval nearestInterval = nearestIntervalIndex >= 0 ? this[nearestIntervalIndex] : null;
 			if( nearestInterval != null && nearestInterval.Kind != PathIntervalKind.Hold )
 			{
-				// float.MaxValue marks "no Hold found on this side". If neither side has one, the
-				// result is float.MaxValue.
+				// float.MaxValue marks "no Hold found on this side". If neither side has one, depth
+				// is returned unchanged.
 				double topDepth = float.MaxValue;
 				for( int i = nearestIntervalIndex - 1; i >= 0; i-- )
 				{
@@ -61,7 +61,7 @@ namespace DraleDex.Well.Path
 				{
 					retDepth = bottomDepth;
 				}
-				else
+				else if( topDepth != float.MaxValue )
 				{
 					retDepth = topDepth;
 				}

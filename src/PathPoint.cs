@@ -535,7 +535,7 @@ namespace DraleDex.Well.Path
 			_arc.Init( leftSide, tanA, rightSide );
 
 			// No bend: positions blend linearly, directions are copied from leftSide, and depth
-			// grows by chord length.
+			// grows by k times the chord length.
 			if( _arc.AngleU == 0 )
 			{
 				tanA.Set( leftSide.X + k * ( rightSide.X - leftSide.X ),
@@ -545,7 +545,7 @@ namespace DraleDex.Well.Path
 				result.Set( tanA.X, tanA.Y, tanA.Z,
 				            leftSide.Azimuth,
 				            leftSide.Zenith,
-				            leftSide.Depth + Vector3D.CalcLength( tanA.X - leftSide.X, tanA.Y - leftSide.Y, tanA.Z - leftSide.Z ),
+				            leftSide.Depth + k * Vector3D.CalcLength( rightSide.X - leftSide.X, rightSide.Y - leftSide.Y, rightSide.Z - leftSide.Z ),
 				            leftSide._ex + k * ( rightSide._ex - leftSide._ex ),
 				            leftSide._ey + k * ( rightSide._ey - leftSide._ey ),
 				            leftSide._ez + k * ( rightSide._ez - leftSide._ez ) );
@@ -591,7 +591,7 @@ namespace DraleDex.Well.Path
 				result.Set( tanA.X, tanA.Y, tanA.Z,
 				            leftSide.Azimuth,
 				            leftSide.Zenith,
-				            leftSide.Depth + Vector3D.CalcLength( tanA.X - leftSide.X, tanA.Y - leftSide.Y, tanA.Z - leftSide.Z ),
+				            leftSide.Depth + k * Vector3D.CalcLength( rightSide.X - leftSide.X, rightSide.Y - leftSide.Y, rightSide.Z - leftSide.Z ),
 				            leftSide._ex + k * ( rightSide._ex - leftSide._ex ),
 				            leftSide._ey + k * ( rightSide._ey - leftSide._ey ),
 				            leftSide._ez + k * ( rightSide._ez - leftSide._ez ) );

@@ -36,19 +36,14 @@ namespace DraleDex.Well.Path
 		
 		public PointInfo(double x, double y, double z, double azimuth, double zenith, double depth)
 		{
-			// Order is x, y, z, azimuth, zenith, depth, then rates; Set fills the ellipsoid slots
-			// from positions six to eight, so rates passed here land in EX, EY, EZ and the rate
-			// fields stay zero.
+			// Order is x, y, z, azimuth, zenith, depth; the ellipsoid values and rates stay zero.
 			double[] values = new double[] { x, y, z, azimuth, zenith, depth };
 			this.Set(values);
 		}
 
 		public PointInfo(double x, double y, double z, double azimuth, double zenith, double depth, double rate, double azimuthRate, double zenithRate)
 		{
-			// Same positional mapping: rate, azimuthRate and zenithRate become EX, EY and EZ, not
-			// the rate fields.
-			double[] values = new double[] { x, y, z, azimuth, zenith, depth, rate, azimuthRate, zenithRate };
-			this.Set(values);
+			this.Set(x, y, z, azimuth, zenith, depth, 0, 0, 0, rate, azimuthRate, zenithRate, 0);
 		}
 
 		public PointInfo(double x, double y, double z, double azimuth, double zenith, double depth, double ex, double ey, double ez, double rate, double azimuthRate, double zenithRate, double offset)
@@ -194,14 +189,13 @@ namespace DraleDex.Well.Path
 			{
 				PointInfo pi = (PointInfo)value;
 
-				// A FloatFormatAttribute on the bound property overrides the default twelve-field
+				// A FloatFormatAttribute on the bound property overrides the default thirteen-field
 				// fixed format.
 				FloatFormatAttribute a = (context != null) ? (FloatFormatAttribute)context.PropertyDescriptor.Attributes[typeof(FloatFormatAttribute)] : null;
-				string fmt = (a != null) ? a.FloatFormat : FloatFormatAttribute.GetFixedNumberFormat(culture, 12);
+				string fmt = (a != null) ? a.FloatFormat : FloatFormatAttribute.GetFixedNumberFormat(culture, 13);
 
-				// Writes twelve fields and omits displacement, so a round trip through text resets
-				// Displacement to zero.
-				return string.Format(culture, fmt, pi.Depth, pi.Azimuth, pi.Zenith, pi.X, pi.Y, pi.Z, pi.EX, pi.EY, pi.EZ, pi.Rate, pi.AzimuthRate, pi.ZenithRate);
+				// Writes the thirteen fields that ConvertFrom reads, displacement last.
+				return string.Format(culture, fmt, pi.Depth, pi.Azimuth, pi.Zenith, pi.X, pi.Y, pi.Z, pi.EX, pi.EY, pi.EZ, pi.Rate, pi.AzimuthRate, pi.ZenithRate, pi.Displacement);
 			}
 
 			return base.ConvertTo(context, culture, value, destinationType);

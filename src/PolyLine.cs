@@ -462,9 +462,9 @@ namespace DraleDex.Well.Path
 					double d = MathEx.Square(Math.Sin(0.008726646259971648 * (pr._zenith - pl._zenith))) +
 							   (MathEx.Square(Math.Sin(0.008726646259971648 * (pr._zenith + pl._zenith))) * MathEx.Square(Math.Sin(0.008726646259971648 * azimDiff)));
 
-					// Dogleg by the haversine form 2*asin(sqrt(d)) divided by the depth change.
-					// The d > 1 branch returns deltaMd * PI instead.
-					d = (d > 1.0) ? (deltaMd * Math.PI) : (Math.Abs(2 / deltaMd) * Math.Asin(Math.Sqrt(d)));
+					// Dogleg by the haversine form 2*asin(sqrt(d)) divided by the depth change; d > 1
+					// is taken as 1, giving PI over the depth change.
+					d = (d > 1.0) ? (Math.PI / Math.Abs(deltaMd)) : (Math.Abs(2 / deltaMd) * Math.Asin(Math.Sqrt(d)));
 
 					pi.Rate = MathEx.ZeroAdjusting(57.29577951308232 * d);
 				}
@@ -770,7 +770,7 @@ namespace DraleDex.Well.Path
 		public PolyLineCalcMode CalcMode
 		{
 			get { return _calcMode; }
-			set { _calcMode = value; }
+			set { _calcMode = value; _calcNeeded = true; }
 		}
 
 		public PathPointCollection Points

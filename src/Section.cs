@@ -318,7 +318,9 @@ namespace DraleDex.Well.Path
 			do
 			{
 				double zt=fp.Z-z;
-				if (zt>0) 
+				// zMax gives the direction, so a point past z along the section becomes the far
+				// end of the bracket, whether Z rises or falls.
+				if (zt*zMax>0) 
 				{
 					fp2=fp; z2=tcp;
 				}
@@ -328,13 +330,13 @@ namespace DraleDex.Well.Path
 				}
 				tcp=(z1+z2)/2;
 				fp=GetPoint(tcp);
-				stop=(Math.Abs(zt)>50 || fp2.Z-fp1.Z>100);
+				stop=(Math.Abs(zt)>50 || Math.Abs(fp2.Z-fp1.Z)>100);
 			} while (stop);
 			// Then a secant step refines the result to 1 mm; after 100 steps without converging,
 			// null is returned.
 			while (Math.Abs(z - fp.Z)>0.001) 
 			{
-				if (fp.Z<z)
+				if ((fp.Z-z)*zMax<0)
 				{
 					fp1=fp; z1=tcp;
 					t1=(z-fp.Z)/(fp2.Z-fp.Z);

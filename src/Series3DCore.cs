@@ -291,8 +291,8 @@ namespace DraleDex.Well.Path
       }
       else if (_length > 0)
       {
-        t = (t - 1) / _length;
-        result = _rMuvx.Multiply(t * DerivativeOfTor(_fAngles.U1, _fAngles.V1));
+        // Beyond the finish the path goes straight on in the end direction.
+        result = _rMuvx.Multiply(DerivativeOfTor(_fAngles.U1, _fAngles.V1));
       }
       else
         result = new Vector3D();

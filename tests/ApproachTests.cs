@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -27,6 +28,9 @@ public class ApproachTests
 		Assert.Equal(636, approach.MinDistance.First.Depth, 10.0);
 		Assert.NotEmpty(approach.Ranges);
 		Assert.NotEmpty(approach.CriticalRanges);
+		// Each distance is measured to its own second point.
+		if (useEllipsoid)
+			Assert.All(approach.Distances, d => Assert.Equal(d.Dist, PathPoint.CalcDistance(d.First, d.Second), 1e-9));
 	}
 
 	[Fact]
@@ -102,6 +106,14 @@ public class ApproachTests
 	}
 
 	[Fact]
+	public void BundleHandsAFailedApproachToItsCaller()
+	{
+		ApproachBundle bundle = Bundle();
+		// Above the mouths the ellipsoids have no values.
+		Assert.Throws<ArgumentOutOfRangeException>(() => bundle.Calc(new ApproachOptions { StartDepth = -50 }, null));
+	}
+
+	[Fact]
 	public void OptionsSaveAndLoad()
 	{
 		var options = new ApproachOptions
@@ -118,6 +130,7 @@ public class ApproachTests
 			loaded.Load(file);
 			foreach (var property in typeof(ApproachOptions).GetProperties().Where(p => p.DeclaringType == typeof(ApproachOptions)))
 				Assert.Equal(property.GetValue(options), property.GetValue(loaded));
+			Assert.Equal(false, TypeDescriptor.GetProperties(loaded)["SkipNonCritical"].Converter.ConvertFromInvariantString("False"));
 		}
 		finally
 		{

@@ -17,11 +17,15 @@ public class IntervalTests
 	[Fact]
 	public void CombineSameIntervalsMergesRunsOfOneKind()
 	{
-		PathIntervalCollection intervals = IntervalsOf(Build(0, 0, new Line(100), new Line(200), new Arc3D { Rate = 0.15, Length = 400 }, new Line(100)));
+		PathIntervalCollection intervals = IntervalsOf(Build(0, 0, new Line(100), new Line(200),
+			new Arc3D { Rate = 0.1, Length = 100 }, new Arc3D { Rate = 0.2, Length = 300 }, new Line(100)));
 		intervals.CombineSameIntervals();
 		Assert.Equal(new[] { PathIntervalKind.Hold, PathIntervalKind.Raise, PathIntervalKind.Hold }, intervals.Select(i => i.Kind));
 		Assert.Equal(0, intervals[0].MinValue.Depth);
 		Assert.Equal(300, intervals[0].MaxValue.Depth, 1e-9);
+		// The rates blend by length share, 1/4 and 3/4; the average depth is the span's middle.
+		Assert.Equal(0.175, intervals[1].AvgValue.Rate, 1e-9);
+		Assert.Equal(500, intervals[1].AvgValue.Depth, 1e-9);
 	}
 
 	[Fact]
@@ -35,6 +39,6 @@ public class IntervalTests
 		Assert.Equal(5000, intervals.GetConformDepth(5000, parameters));
 
 		parameters.MinLength = 1000;
-		Assert.Equal(float.MaxValue, intervals.GetConformDepth(400, parameters));
+		Assert.Equal(400, intervals.GetConformDepth(400, parameters));
 	}
 }

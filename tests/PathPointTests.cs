@@ -30,6 +30,16 @@ public class PathPointTests
 		PathPoint.Interpolate(250, new PathPoint(0, 0, 0, 0, 0, 0), new PathPoint(0, 0, 100, 0, 0, 100), byDepth);
 		Assert.Equal(250, byDepth.Z, 1e-9);
 		Assert.Equal(250, byDepth.Depth, 1e-9);
+		// And above the left point, where depth falls.
+		var left = new PathPoint(0, 0, 100, 0, 0, 100);
+		var right = new PathPoint(0, 0, 200, 0, 0, 200);
+		PathPoint.Interpolate(50, left, right, byDepth);
+		PathPoint.Interpolate(left, right, -0.5, byFraction);
+		foreach (PathPoint p in new[] { byDepth, byFraction })
+		{
+			Assert.Equal(50, p.Z, 1e-9);
+			Assert.Equal(50, p.Depth, 1e-9);
+		}
 	}
 
 	[Fact]
@@ -68,13 +78,15 @@ public class PathPointTests
 	public void TextFormsReadBackTheSameValue()
 	{
 		var point = new PathPoint(1.25, -2.5, 300.75, 45.5, 12.25, 310, 0.5, 0.25, 1.75);
-		var info = new PointInfo(1.25, -2.5, 300.75, 45.5, 12.25, 310, 0.5, 0.25, 1.75, 0.15, -0.05, 0.1, 0);
+		var info = new PointInfo(1.25, -2.5, 300.75, 45.5, 12.25, 310, 0.5, 0.25, 1.75, 0.15, -0.05, 0.1, 2.75);
 		var distance = new Distance();
 		var second = new PathPoint(-4.5, 8, 290.5, 180, 3.5, 295, 0, 0.75, 2);
 		distance.Set(point, second, 12.5, 10.25);
 
 		Assert.Equal(point, RoundTrip(point));
 		Assert.Equal(info, RoundTrip(info));
+		var rates = new PointInfo(1.25, -2.5, 300.75, 45.5, 12.25, 310, 0.15, -0.05, 0.1);
+		Assert.Equal(new[] { 0.15, -0.05, 0.1, 0 }, new[] { rates.Rate, rates.AzimuthRate, rates.ZenithRate, rates.EX });
 		var read = (Distance)RoundTrip(distance);
 		Assert.Equal(12.5, read.Dist);
 		Assert.Equal(10.25, read.DistA);

@@ -1,6 +1,9 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Xml.Serialization;
+using DraleDex.Vectors;
 using DraleDex.Well.Path;
 using Xunit;
 using static Paths;
@@ -39,6 +42,13 @@ public class LineTests
 		Assert.False(line.DesignTo(-100));
 		line.Init(Start(90));
 		Assert.False(line.DesignTo(500));
+
+		// Upwards, Z falls from 1000 to 134 along the line.
+		var up = new Line(1000);
+		up.Init(new PointInfo(0, 0, 1000, 0, 150, 1000));
+		Task<PathPoint> find = Task.Run(() => up.FindPointByZ(500));
+		Assert.True(find.Wait(TimeSpan.FromSeconds(10)));
+		Assert.Equal(1577.35, find.Result.Depth, 1e-2);
 	}
 
 	[Fact]
@@ -62,6 +72,11 @@ public class Arc3DTests
 		PointInfo middle = arc.GetPointInfo(0.5);
 		Assert.Equal(0.15, middle.Rate, 1e-9);
 		Assert.Equal(0.15, middle.ZenithRate, 1e-6);
+
+		// Turning right through north at zenith 30: 0.15 / sin 30 = 0.3°/m.
+		var right = new Arc3D { Rate = 0.15, Roll = 90, Length = 300 };
+		right.Init(Start(30, 359.9));
+		Assert.Equal(0.3, right.GetPointInfo(0).AzimuthRate, 1e-2);
 	}
 
 	[Fact]
@@ -102,6 +117,13 @@ public class Arc3DTests
 		Assert.Equal(0.2, arc.Rate, 1e-9);
 
 		Assert.False(arc.DesignTo(10, 0));
+
+		// An arc that does not turn is a line of the given length.
+		var core = new Arc3DCore();
+		var down = new Vector3D(0, 0, 1);
+		core.InitByLength(new Vector3D(), down, down, 100);
+		Assert.Equal(100, core.Length);
+		Assert.Equal(100, core.GetPoint(1).Z, 1e-9);
 	}
 
 	[Fact]
@@ -193,6 +215,14 @@ public class PolyLineTests
 		survey.Init(Start());
 		Assert.Equal(300, survey.Length);
 		Assert.Equal(200, survey.GetPoint(survey.GetT(200)).Z, 1e-9);
+
+		// Another mode recalculates the same points: horizontal stations stay at Z 0.
+		foreach (PathPoint p in survey.Points)
+			p.Zenith = 90;
+		survey.Init(Start());
+		survey.CalcMode = PolyLineCalcMode.Coordinates;
+		survey.Init(Start(90));
+		Assert.Equal(0, survey.Finish.Z, 1e-9);
 	}
 
 	[Fact]

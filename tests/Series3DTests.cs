@@ -1,3 +1,4 @@
+using DraleDex.Vectors;
 using DraleDex.Well.Path;
 using Xunit;
 using static Paths;
@@ -44,6 +45,11 @@ public class Series3DTests
 		series.AimType = SectionAimType.Calc;
 		series.Init(Start());
 		AssertFinish(series, 300, 200, 1500, 0.01);
+
+		// Beyond the finish the direction stays the unit end direction.
+		var core = new Series3DCore();
+		core.Init(new Vector3D(), new Vector3D(0, 0, 1), 0, 0, 500, 500, 300, 200, 400);
+		Assert.True(Vector3D.Equals(core.GetDerivative3D(1), core.GetDerivative3D(1.5), 1e-9));
 
 		JSection j = Aimed(new JSection(), 300, 200, 1500, 30, 20);
 		AssertFinish(j, 300, 200, 1500, 1e-6);

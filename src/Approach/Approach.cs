@@ -350,6 +350,8 @@ namespace DraleDex.Well.Path.Approach
             // p2c reuses the object of p2a, so p2a no longer holds the mouth offset after the scan
             // starts.
             PathPoint p2c = p2a;
+            // The point of the bore that d3 is taken to; kept apart so p2c stays the chord end.
+            PathPoint p2d = new PathPoint();
             _minDistance._distance = Single.MaxValue;
             _minDistance._distanceA = Single.MaxValue;
             _minDistanceA._distance = Single.MaxValue;
@@ -386,16 +388,18 @@ namespace DraleDex.Well.Path.Approach
                     if (t < 0.0001)
                     {
                         d3 = PathPoint.CalcDistance(p1a, p2b);
+                        p2d.Assign(p2b);
                     }
                     else if(t>0.9999)
                     {
                         d3 = PathPoint.CalcDistance(p1a, p2c);
+                        p2d.Assign(p2c);
                     }
                     else
                     {
-                        _second.GetPoint(tprev + t * (tmin - tprev), p2c);
-                        p2c.Add(vec);
-                        d3 = PathPoint.CalcDistance(p1a, p2c);
+                        _second.GetPoint(tprev + t * (tmin - tprev), p2d);
+                        p2d.Add(vec);
+                        d3 = PathPoint.CalcDistance(p1a, p2d);
                     }
                     
 
@@ -408,7 +412,7 @@ namespace DraleDex.Well.Path.Approach
                     {
                         d3min = d3;
                         d._distance = d3;
-                        d.Second.Assign(p2c);
+                        d.Second.Assign(p2d);
                     }
 
                     if (tmin >= 1)

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
+using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Threading;
 using DraleDex.LocalizableAttributes;
@@ -22,6 +23,7 @@ namespace DraleDex.Well.Path.Approach
         private int _calculationsRemains;
         private int _calculationsCount;
         private ApproachOptions _options;
+        private ExceptionDispatchInfo _error;
         
 
         /// <summary>
@@ -41,6 +43,7 @@ namespace DraleDex.Well.Path.Approach
             
             _calculationsRemains = 0;
             _calculationsCount = 0;
+            _error = null;
             for (int i = 0; i < count; i++)
             {
                 for (int j = i + 1; j < count; j++)
@@ -79,6 +82,9 @@ namespace DraleDex.Well.Path.Approach
                     if (progressHandler(_calculationsCount - _calculationsRemains, _calculationsCount))
                         CancelResultCalculations();
             }
+            // An approach that threw is reported here, on the caller's thread.
+            if (_error != null)
+                _error.Throw();
             // Filtering happens only after all workers have finished with the collection.
             if (options.SkipNonCritical)
                 RemoveNonCritical();
@@ -103,6 +109,7 @@ namespace DraleDex.Well.Path.Approach
             
             _calculationsRemains = 0;
             _calculationsCount = 0;
+            _error = null;
 
             
             // Paths are compared by reference. In every pair the given path is First.
@@ -135,6 +142,9 @@ namespace DraleDex.Well.Path.Approach
                     if (progressHandler(_calculationsCount - _calculationsRemains, _calculationsCount))
                         CancelResultCalculations();
             }
+            // An approach that threw is reported here, on the caller's thread.
+            if (_error != null)
+                _error.Throw();
             if (options.SkipNonCritical)
                 RemoveNonCritical();
 
@@ -172,9 +182,20 @@ namespace DraleDex.Well.Path.Approach
         private void ThreadProc(object data)
         {
             var api = (Approach)data;
-            api.Calc();
-            // Decremented after Calc returns, which is what the polling loop in Calc waits for.
-            Interlocked.Decrement(ref _calculationsRemains);
+            try
+            {
+                api.Calc();
+            }
+            catch (Exception e)
+            {
+                _error = ExceptionDispatchInfo.Capture(e);
+            }
+            finally
+            {
+                // Decremented after Calc returns or throws, which is what the polling loop in
+                // Calc waits for.
+                Interlocked.Decrement(ref _calculationsRemains);
+            }
         }
         
         /// <summary>

@@ -141,14 +141,10 @@ namespace DraleDex.Well.Path.Approach
 		[DraleDex.LocalizableAttributes.LocalizableCategory(typeof(AttributeValues),"ApproachOptionsCategory")]
 		public double AutoStepDivisor { get { return _autoStepDivisor; } set { _autoStepDivisor = value; } }
 
-		/// <summary>
-		/// This bool property carries a float converter, unlike the other flags, which use the
-		/// boolean converter.
-		/// </summary>
 		[DraleDex.LocalizableAttributes.LocalizableDisplayName(typeof(AttributeValues),"ApproachOptions_SkipNonCritical_DisplayName")]
 		[DraleDex.LocalizableAttributes.LocalizableCategory(typeof(AttributeValues),"ApproachOptionsCategory")]
 		[DraleDex.LocalizableAttributes.LocalizableDescription(typeof(AttributeValues),"ApproachOptions_SkipNonCritical_Description")]
-		[TypeConverter(typeof(DraleDex.LocalizableAttributes.FormattedFloatConverter))]
+		[TypeConverter(typeof(DraleDex.LocalizableAttributes.LocalizableBooleanConverter))]
 		public bool SkipNonCritical { get { return _skipNonCritical; } set { _skipNonCritical = value; } }
 		#endregion 
 		/// <summary>
