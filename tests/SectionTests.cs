@@ -27,7 +27,7 @@ public class LineTests
 	}
 
 	[Fact]
-	public void DesignToAndFindPointByZ()
+	public async Task DesignToAndFindPointByZ()
 	{
 		var line = new Line();
 		line.Init(Start(30));
@@ -47,8 +47,8 @@ public class LineTests
 		var up = new Line(1000);
 		up.Init(new PointInfo(0, 0, 1000, 0, 150, 1000));
 		Task<PathPoint> find = Task.Run(() => up.FindPointByZ(500));
-		Assert.True(find.Wait(TimeSpan.FromSeconds(10)));
-		Assert.Equal(1577.35, find.Result.Depth, 1e-2);
+		Assert.Same(find, await Task.WhenAny(find, Task.Delay(TimeSpan.FromSeconds(10))));
+		Assert.Equal(1577.35, (await find).Depth, 1e-2);
 	}
 
 	[Fact]
