@@ -100,7 +100,7 @@ namespace DraleDex.Well.Path
 			{
 				int i = (i1 + i2) / 2;
 
-				PathPoint ptCur = (PathPoint)_items[i];
+				PathPoint ptCur = _items[i];
 
 				int compareValue = MathEx.CompareValue(ptCur.Depth, depth);
 				if (compareValue < 0)
@@ -145,10 +145,10 @@ namespace DraleDex.Well.Path
 
 			if ((indexOfPrevPoint >= 0) && (indexOfPrevPoint < (count - 1)))
 			{
-				PathPoint ptStart = (PathPoint)_items[indexOfPrevPoint], ptEnd;
+				PathPoint ptStart = _items[indexOfPrevPoint], ptEnd;
 
 				int indexOfEndPoint = indexOfPrevPoint + 1;
-				ptEnd = (PathPoint)_items[indexOfEndPoint];
+				ptEnd = _items[indexOfEndPoint];
 				// Skips following points at the same or lower depth so interpolation never gets
 				// equal bounds; if none deeper remains, the point is extrapolated from the last
 				// one instead.
@@ -157,7 +157,7 @@ namespace DraleDex.Well.Path
 					indexOfEndPoint++;
 					if (indexOfEndPoint >= count)
 						return Extrapolate(depth, result);
-					ptEnd = (PathPoint)_items[indexOfEndPoint];
+					ptEnd = _items[indexOfEndPoint];
 				}
 
 				PathPoint.Interpolate(depth, ptStart, ptEnd, result);
@@ -181,7 +181,7 @@ namespace DraleDex.Well.Path
 			if (count <= 0)
 				return false;
 
-			PathPoint p = (PathPoint)_items[count - 1];
+			PathPoint p = _items[count - 1];
 
 			double dz = depth - p.Depth;
 			// Ellipsoid values grow in proportion to the distance beyond the end relative to
@@ -232,7 +232,7 @@ namespace DraleDex.Well.Path
 
 			if (count > 0)
 			{
-				PathPoint prev = (PathPoint)_items[0];
+				PathPoint prev = _items[0];
 				// The first point takes its direction from the section start, since one point
 				// alone gives no direction.
 				prev.Zenith = _start.Zenith;
@@ -244,7 +244,7 @@ namespace DraleDex.Well.Path
 
 				for (int i = 1; i < count; i++)
 				{
-					PathPoint curr = (PathPoint)_items[i];
+					PathPoint curr = _items[i];
 
 					arc.Init(prev, d, curr);
 					// The tangent at the end of each arc becomes the start direction of the next,
@@ -253,8 +253,8 @@ namespace DraleDex.Well.Path
 
 					// A vertical tangent has no defined azimuth, so zero is used instead of
 					// Atan2(0, 0).
-					curr.Azimuth = (d.Y == 0.0 && d.X == 0.0) ? 0.0 : MathEx.AngleNormInDegree(57.29577951308232 * Math.Atan2(d.Y, d.X));
-					curr.Zenith = 57.29577951308232 * Math.Acos(d.Z);
+					curr.Azimuth = (d.Y == 0.0 && d.X == 0.0) ? 0.0 : MathEx.AngleNormInDegree(MathEx.Rad2Deg * Math.Atan2(d.Y, d.X));
+					curr.Zenith = MathEx.Rad2Deg * Math.Acos(d.Z);
 
 					// Depth is recomputed from geometry: chord length for a straight segment, arc
 					// angle times radius otherwise.
@@ -278,15 +278,15 @@ namespace DraleDex.Well.Path
 			if (count <= 0)
 				return;
 
-			double minZenithRad = _minZenith * 0.017453292519943295;
+			double minZenithRad = _minZenith * MathEx.Deg2Rad;
 
-			PathPoint pp = (PathPoint)_items[0];
+			PathPoint pp = _items[0];
 
 			pp._azimuth = _start._azimuth;
 			pp._zenith = _start._zenith;
 
-			double azim1 = MathEx.AngleNormInDegree(pp.Azimuth) * 0.017453292519943295;
-			double zenith1 = MathEx.AngleNormInDegree(pp.Zenith) * 0.017453292519943295;
+			double azim1 = MathEx.AngleNormInDegree(pp.Azimuth) * MathEx.Deg2Rad;
+			double zenith1 = MathEx.AngleNormInDegree(pp.Zenith) * MathEx.Deg2Rad;
 
 			// Inclinations below MinZenith (2 degrees by default) are treated as vertical.
 			if (Math.Abs(zenith1) < minZenithRad)
@@ -300,7 +300,7 @@ namespace DraleDex.Well.Path
 
 			for (int i = 1; i < count; i++)
 			{
-				PathPoint pp2 = (PathPoint)_items[i];
+				PathPoint pp2 = _items[i];
 
 				pp2.LockNotifyChanges();
 
@@ -371,11 +371,11 @@ namespace DraleDex.Well.Path
 			if (count <= 0)
 				return;
 
-			PathPoint prev = (PathPoint)_items[0];
+			PathPoint prev = _items[0];
 
 			for (int i = 1; i < count; i++)
 			{
-				PathPoint curr = (PathPoint)_items[i];
+				PathPoint curr = _items[i];
 				_length += Vector3D.CalcLength(curr.X - prev.X, curr.Y - prev.Y, curr.Z - prev.Z);
 				prev = curr;
 			}
@@ -412,7 +412,7 @@ namespace DraleDex.Well.Path
 					{
 						// Without calculation the length is the last point's depth, which relies
 						// on points being sorted.
-						_length = _items.Count > 0 ? ((PathPoint)_items[_items.Count - 1]).Depth : 0.0;
+						_length = _items.Count > 0 ? _items[_items.Count - 1].Depth : 0.0;
 						break;
 					}
 				}
@@ -429,7 +429,7 @@ namespace DraleDex.Well.Path
 		{
 			if (_items.Count > 0) 
 			{
-				PathPoint pt = (PathPoint)_items[0];
+				PathPoint pt = _items[0];
 				
 				if (!MathEx.IsZero(pt._depth) || !MathEx.IsZero(pt.X) || !MathEx.IsZero(pt.Y) || !MathEx.IsZero(pt.Z))
 					_items.Insert(0, new PathPoint()); 
@@ -459,23 +459,23 @@ namespace DraleDex.Well.Path
 
 				if (_rateCalcMethod == RateCalcMethod.Standard)
 				{ //Standard
-					double d = MathEx.Square(Math.Sin(0.008726646259971648 * (pr._zenith - pl._zenith))) +
-							   (MathEx.Square(Math.Sin(0.008726646259971648 * (pr._zenith + pl._zenith))) * MathEx.Square(Math.Sin(0.008726646259971648 * azimDiff)));
+					double d = MathEx.Square(Math.Sin(MathEx.Deg2Rad / 2 * (pr._zenith - pl._zenith))) +
+							   (MathEx.Square(Math.Sin(MathEx.Deg2Rad / 2 * (pr._zenith + pl._zenith))) * MathEx.Square(Math.Sin(MathEx.Deg2Rad / 2 * azimDiff)));
 
 					// Dogleg by the haversine form 2*asin(sqrt(d)) divided by the depth change; d > 1
 					// is taken as 1, giving PI over the depth change.
 					d = (d > 1.0) ? (Math.PI / Math.Abs(deltaMd)) : (Math.Abs(2 / deltaMd) * Math.Asin(Math.Sqrt(d)));
 
-					pi.Rate = MathEx.ZeroAdjusting(57.29577951308232 * d);
+					pi.Rate = MathEx.ZeroAdjusting(MathEx.Rad2Deg * d);
 				}
 				else
 				{ // MinCurvature
-					Arc3DCore arc = new Arc3DCore { };
-					arc.Init(pl, new Vector3D(0.017453292519943295 * pl.Azimuth, 0.017453292519943295 * pl.Zenith), pr);
+					Arc3DCore arc = new Arc3DCore();
+					arc.Init(pl, new Vector3D(MathEx.Deg2Rad * pl.Azimuth, MathEx.Deg2Rad * pl.Zenith), pr);
 
 					// Here the rate is 1/radius in degrees per unit depth, so a straight segment
 					// gives zero.
-					pi.Rate = arc.IsLine ? 0.0 : (57.29577951308232 / arc.Radius);
+					pi.Rate = arc.IsLine ? 0.0 : (MathEx.Rad2Deg / arc.Radius);
 				}
 			}
 			else
@@ -616,10 +616,10 @@ namespace DraleDex.Well.Path
 			{
 				PathPoint pStart, pEnd;
 
-				pStart = (PathPoint)_items[found.PrevPointIndex];
+				pStart = _items[found.PrevPointIndex];
 				if (found.PointIndex >= 0)
 				{
-					pEnd = (PathPoint)_items[found.PointIndex];
+					pEnd = _items[found.PointIndex];
 					pi.Assign(pEnd);
 				}
 				else
@@ -630,10 +630,10 @@ namespace DraleDex.Well.Path
 					{
 						pEnd = pStart;
 						if (found.PrevPointIndex > 0)
-							pStart = (PathPoint)_items[found.PrevPointIndex - 1];
+							pStart = _items[found.PrevPointIndex - 1];
 					}
 					else
-						pEnd = (PathPoint)_items[found.PrevPointIndex + 1];
+						pEnd = _items[found.PrevPointIndex + 1];
 
 					PathPoint.Interpolate(d, pStart, pEnd, pi);
 				}
