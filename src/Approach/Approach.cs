@@ -140,7 +140,7 @@ namespace DraleDex.Well.Path.Approach
             {
                 _first.GetVector(tpoint1, pointAbs1);
                 pointAbs1._depth = tpoint1 * _first._length;
-                Distance d = (Distance)Activator.CreateInstance(typeof(Distance));
+                Distance d = new Distance();
                 d.First.Assign(pointAbs1);
 
                 var tmin = t2;
@@ -359,7 +359,7 @@ namespace DraleDex.Well.Path.Approach
             for (double tpoint1 = t1; !_canceled;)
             {
                 _first.GetPoint(tpoint1, p1a);
-                Distance d = (Distance)Activator.CreateInstance(typeof(Distance));
+                Distance d = new Distance();
                 d.First.Assign(p1a);
 
                 var tmin = t2;
