@@ -161,7 +161,7 @@ namespace DraleDex.Well.Path
 			}
 			else
 			{
-				return ( ( base.Equals( (object)p ) ) &&
+				return ( ( base.Equals( p ) ) &&
 				         ( Math.Abs( _azimuth - p._azimuth ) < Sys3DErr ) &&
 				         ( Math.Abs( _zenith - p._zenith ) < Sys3DErr ) &&
 				         ( Math.Abs( _depth - p._depth ) < Sys3DErr ) &&
@@ -197,7 +197,7 @@ namespace DraleDex.Well.Path
 			}
 			else
 			{
-				return ( ( Vector3D.Equals( (Vector3D)left, (Vector3D)right, precision ) ) &&
+				return ( ( Vector3D.Equals( left, right, precision ) ) &&
 				         ( Math.Abs( right._azimuth - left._azimuth ) < precision ) &&
 				         ( Math.Abs( right._zenith - left._zenith ) < precision ) &&
 				         ( Math.Abs( right._depth - left._depth ) < precision ) &&
